@@ -54,9 +54,8 @@ namespace KNmAdmPrBD
 			// session.
 			Set_Appserver(g_valueA, g_valueB);
 
-			// A return of 1 from ProgramLogin is treated as a failed login; its error text becomes
-			// the COM error. A CommunicationException or timeout during login returns 0, so it is
-			// not raised here and the retried call will surface the next failure.
+			// A return of 1 from ProgramLogin is treated as a failed login, including a
+			// CommunicationException or timeout during login; its error text becomes the COM error.
 			if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
 			{
 				throw new COMException(g_Txterror);
@@ -283,9 +282,10 @@ namespace KNmAdmPrBD
 		{
 			g_valueA = valueA;
 			g_valueB = valueB;
-			// This replaces the channel reference without closing the previous one. The previous
-			// channel is the one that just failed, so Dispose only ever acts on the newest
-			// channel.
+			// The previous channel is usually the one that just failed, so it is aborted rather
+			// than closed before the new one replaces it.
+			if (com != null)
+				((System.ServiceModel.IClientChannel)com).Abort();
 			com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmAdmPrWCF>(valueA, valueB).Channel;
 		}
 
@@ -310,13 +310,13 @@ namespace KNmAdmPrBD
 			{
 				p_data_out = 0;
 				p_txtError = e.Message;
-				return 0;
+				return 1;
 			}
 			catch (System.TimeoutException e)
 			{
 				p_data_out = 0;
 				p_txtError = e.Message;
-				return 0;
+				return 1;
 			}
 			catch (Exception e)
 			{
@@ -590,9 +590,8 @@ namespace KNmAdmPrBD
 			{
 				Object[] loc_pDataIn = (Object[])pDataIn;
 				Object[] loc_DataOut;
-				// The cast is to a local array, so changes the server makes to the ref array are
-				// not copied back into pDataIn.
 				int valor = com.CopyRecord_Svr(ref loc_pDataIn, out loc_DataOut);
+				pDataIn = loc_pDataIn;
 				pDataOut = loc_DataOut;
 				return valor;
 			}
