@@ -66,10 +66,10 @@ namespace KNmAdmPrBD
 		{
 			try
 			{
-				Object pslrd = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				Object resultado = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 				// COM callers get DBNull rather than a null reference when the server returns
 				// nothing.
-				return (pslrd == null) ? DBNull.Value : pslrd;
+				return (resultado == null) ? DBNull.Value : resultado;
 			}
 			catch (System.ServiceModel.FaultException e)
 			{
@@ -81,14 +81,14 @@ namespace KNmAdmPrBD
 				// fails, that exception reaches the COM caller unwrapped. There is only ever one
 				// retry.
 				InicializaServer();
-				Object pslrd = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				return (pslrd == null) ? DBNull.Value : pslrd;
+				Object resultado = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				return (resultado == null) ? DBNull.Value : resultado;
 			}
 			catch (System.TimeoutException)
 			{
 				InicializaServer();
-				Object pslrd = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				return (pslrd == null) ? DBNull.Value : pslrd;
+				Object resultado = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				return (resultado == null) ? DBNull.Value : resultado;
 			}
 			catch (Exception e)
 			{
@@ -108,12 +108,12 @@ namespace KNmAdmPrBD
 
 			try
 			{
-				Object pslrd = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref loc_Params, ref OwnerData);
+				Object resultado = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref loc_Params, ref OwnerData);
 				// Params is a ref argument back to COM. It is always reset to an empty string
 				// after a successful call, so parameter values returned by the server in
 				// loc_Params are not passed back.
 				Params = "";
-				return pslrd;
+				return resultado;
 			}
 			catch (System.ServiceModel.FaultException e)
 			{
@@ -122,16 +122,16 @@ namespace KNmAdmPrBD
 			catch (System.ServiceModel.CommunicationException)
 			{
 				InicializaServer();
-				Object pslrd = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref loc_Params, ref OwnerData);
+				Object resultado = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref loc_Params, ref OwnerData);
 				Params = "";
-				return pslrd;
+				return resultado;
 			}
 			catch (System.TimeoutException)
 			{
 				InicializaServer();
-				Object pslrd = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref loc_Params, ref OwnerData);
+				Object resultado = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref loc_Params, ref OwnerData);
 				Params = "";
-				return pslrd;
+				return resultado;
 			}
 			catch (Exception e)
 			{
