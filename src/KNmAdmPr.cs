@@ -104,7 +104,7 @@ namespace KNmAdmPrBD
 
 			// The service expects an object array. A single value, including an empty string that
 			// stands in for DBNull, is wrapped into a one-element array.
-			Object[] loc_Params = ((Params is Object[]) && !(Params is DBNull)) ? (Object[])Params : new Object[] { Params };
+			Object[] loc_Params = (Params is Object[]) ? (Object[])Params : new Object[] { Params };
 
 			try
 			{
@@ -274,7 +274,7 @@ namespace KNmAdmPrBD
 		#endregion
 
 		/// <summary>
-		/// Empty handler. Nothing in the shown code subscribes it to the channel.
+		/// Empty handler. Nothing subscribes it to the channel.
 		/// </summary>
 		private void OnChannelFaulted(object sender, EventArgs e) { }
 
@@ -435,9 +435,7 @@ namespace KNmAdmPrBD
 		{
 			try
 			{
-				Object[] loc_pDataIN = (Object[])pDataIN;
-				int valor = com.GenerarRMT(loc_pDataIN);
-				return valor;
+				return com.GenerarRMT((Object[])pDataIN);
 			}
 			catch (System.ServiceModel.FaultException e)
 			{
